@@ -80,9 +80,9 @@ namespace FunctionLibrary
             // translated origin.
             grpBgBmp.RotateTransform(-Hour1 * 360f / 12f - Minute * (360f / 60f) * (1f / 12f));
             //分针
-            grpBgBmp.RotateTransform(Minute * (360f / 60f) + Second * (360f / 6000f));
+            grpBgBmp.RotateTransform(Minute * (360f / 60f) + Second * (360f / 3600f));
             grpBgBmp.DrawImage(Min, -Min.Width / 2, -Min.Height / 2, Min.Width, Min.Height);
-            grpBgBmp.RotateTransform(-Minute * (360f / 60f) - Second * (360f / 6000f));
+            grpBgBmp.RotateTransform(-Minute * (360f / 60f) - Second * (360f / 3600f));
             //秒
             grpBgBmp.RotateTransform(Second * (360f / 60f));
             grpBgBmp.DrawImage(Sec, -Sec.Width / 2, -Sec.Height / 2, Sec.Width, Sec.Height);
