@@ -53,7 +53,8 @@ namespace FunctionLibrary
         {
             // NodeValues[5] and [6] are the pivot point on the face, so Loadcfg must have filled
             // at least seven entries first or float.Parse gets null.
-            UpDateWindow(DrawImg(float.Parse(ReadCFG.NodeValues[5]), float.Parse(ReadCFG.NodeValues[6])), opacity, Handle, Left, Top);
+            using (Bitmap frame = DrawImg(float.Parse(ReadCFG.NodeValues[5]), float.Parse(ReadCFG.NodeValues[6])))
+                UpDateWindow(frame, opacity, Handle, Left, Top);
         }
 
         /// <summary>

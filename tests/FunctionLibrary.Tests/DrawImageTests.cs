@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
 using FunctionLibrary;
 using Xunit;
 
@@ -69,8 +70,12 @@ public class DrawImageTests
         File.WriteAllText(skin, "<skin><f>face.png</f><m>m.png</m><h>h.png</h><s>s.png</s><t>t</t><x>100</x><y>100</y></skin>");
         new ReadCFG().Loadcfg(skin);
         var hand = Hand(Color.Black);
-        Clock(hand, hand, hand).DrawClock(200, IntPtr.Zero, 10, 20);
+        var clock = Clock(hand, hand, hand);
+        clock.DrawClock(200, IntPtr.Zero, 10, 20);
         File.Delete(skin);
+        // The frame is made anew each tick, so DrawClock must release it once it is pushed.
+        var frame = (Bitmap)typeof(DrawImage).GetField("ScreenBmp", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(clock);
+        Assert.Throws<ArgumentException>(() => frame.Width);
     }
 
     [Fact]
