@@ -10,7 +10,7 @@ namespace FunctionLibrary
         /// <summary>
         /// Holds the attribute values from the last GetConfigure call; null until then.
         /// </summary>
-        private string[] attributeNames = null;
+        private string[] attributeValues = null;
         XmlDocument xmlDoc = new XmlDocument();
         /// <summary>
         /// Shared across all instances; Loadcfg fills it in document order and later calls
@@ -23,7 +23,7 @@ namespace FunctionLibrary
         {
             get
             {
-                return attributeNames;
+                return attributeValues;
             }
         }
         public void Loadcfg(string SkinPath)
@@ -75,8 +75,8 @@ namespace FunctionLibrary
             //获取节点
             XmlNode xNode = xmlDoc.SelectSingleNode(strNode);
             //获取该结点的所有属性
-            attributeNames = GetValue(xNode, attributeNames);
-            return attributeNames;
+            attributeValues = GetValue(xNode, attributeValues);
+            return attributeValues;
         }
         /// <summary>
         /// 实现获取属性名称及属性值的通用方法
