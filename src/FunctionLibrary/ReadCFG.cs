@@ -141,15 +141,7 @@ namespace FunctionLibrary
         }
         public bool FindS()
         {
-            bool Filename = System.IO.File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Startup) + NativeLoading.NativeLoader.DecodeBase64Unicode("XABBAGMAbABvAGMAawAuAGwAbgBrAA=="));
-            if (Filename)
-            {
-                return true;
-            }
-            else
-            {
-                return false;
-            }
+            return System.IO.File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Startup) + NativeLoading.NativeLoader.DecodeBase64Unicode("XABBAGMAbABvAGMAawAuAGwAbgBrAA=="));
         }
     }
 }
