@@ -120,14 +120,14 @@ namespace FunctionLibrary
                 oldBitmap = Win32.SelectObject(memDc, hBitmap);
 
                 Win32.Size size = new Win32.Size(bitmap.Width, bitmap.Height);
-                Win32.Point destPoint = new Win32.Point(0, 0);
-                Win32.Point srcPoint = new Win32.Point(Left, Top);
+                Win32.Point srcPoint = new Win32.Point(0, 0);
+                Win32.Point destPoint = new Win32.Point(Left, Top);
                 Win32.BLENDFUNCTION blend = new Win32.BLENDFUNCTION();
                 blend.BlendOp = Win32.AC_SRC_OVER;
                 blend.BlendFlags = Win32.AC_SRC_OVER;
                 blend.SourceConstantAlpha = opacity;
                 blend.AlphaFormat = Win32.AC_SRC_ALPHA;
-                Win32.UpdateLayeredWindow(Handle, screenDc, ref srcPoint, ref size, memDc, ref destPoint, 0, ref blend, 2);
+                Win32.UpdateLayeredWindow(Handle, screenDc, ref destPoint, ref size, memDc, ref srcPoint, 0, ref blend, 2);
             }
             finally
             {
