@@ -154,11 +154,11 @@ namespace FunctionLibrary
             int iWidth = img.Width;
             int MaxWH;
             int WHP;
-            double KP = iHeight * 1.0 / 90;
-            double KQ = iWidth * 1.0 / 120;
+            double KHeight = iHeight * 1.0 / 90;
+            double KWidth = iWidth * 1.0 / 120;
             double K;
             // The side that overshoots its limit more decides the scale.
-            if (KP < KQ)
+            if (KHeight < KWidth)
             {
                 MaxWH = iWidth;
                 WHP = 120;
